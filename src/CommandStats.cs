@@ -37,7 +37,7 @@ namespace ValsaTra.Modules
             e.Title = Context.Guild.Name + " Statistic:";
             e.Description = $"Owner: {Stat.Owner}\n\n" + $"Members: {Stat.OnlineCount} Online | {Stat.Members} Members\n" +
                             newMemberText + newestMemberText + newMessageText + $"Total Channel Count: {Stat.Channel}";
-            await Context.Channel.SendMessageAsync("", embed: e);
+            await Context.Channel.SendMessageAsync("", embed: e.Build());
             SaveManager.Save(BotBase.m_BotBaseInstance.m_Stats, "serverStats");
         }
 

@@ -48,7 +48,7 @@ namespace ValsaTra.Bot
         public async Task RunBotAsync()
         {
 
-            m_client = new DiscordSocketClient();
+            m_client = new DiscordSocketClient(new DiscordSocketConfig { GatewayIntents = GatewayIntents.All });
             m_Commands = new CommandService();
 
 
@@ -134,20 +134,20 @@ namespace ValsaTra.Bot
             }
         }
 
-        private async Task M_client_UserLeft(SocketGuildUser arg)
+        private async Task M_client_UserLeft(SocketGuild guild, SocketUser arg)
         {
-            StatsData stats = m_BotBase.m_Stats.Find(x => x.ServerID == arg.Guild.Id);
+            StatsData stats = m_BotBase.m_Stats.Find(x => x.ServerID == guild.Id);
             if (stats == null)
             {
-                stats = new StatsData(arg.Guild.Id);
+                stats = new StatsData(guild.Id);
                 BotBase.m_BotBaseInstance.m_Stats.Add(stats);
             }
 
-            stats.Members = arg.Guild.MemberCount;
-            stats.OnlineCount = arg.Guild.Users.ToList().FindAll(x => x.Status != UserStatus.Offline).Count;
+            stats.Members = guild.MemberCount;
+            stats.OnlineCount = guild.Users.ToList().FindAll(x => x.Status != UserStatus.Offline).Count;
             if (stats.memberCountChannel != 0)
             {
-                SocketGuildChannel channel = arg.Guild.GetChannel(stats.memberCountChannel);
+                SocketGuildChannel channel = guild.GetChannel(stats.memberCountChannel);
                 if (channel != null)
                 {
                     await channel.ModifyAsync(x =>
@@ -288,7 +288,7 @@ namespace ValsaTra.Bot
         {
             m_client.MessageReceived += HandleCommandAsnc;
             m_client.MessageUpdated += HandleCommandUpdatedAsync;
-            await m_Commands.AddModulesAsync(Assembly.GetEntryAssembly());
+            await m_Commands.AddModulesAsync(Assembly.GetEntryAssembly(), m_Services);
         }
 
         private async Task HandleCommandUpdatedAsync(Cacheable<IMessage, ulong> arg1, SocketMessage arg2, ISocketMessageChannel arg3)
@@ -405,7 +405,7 @@ namespace ValsaTra.Bot
                             }
                             else
                             {
-                                m_PI.m_Awaiter.Add(new PIAwater(user2, massage, false, await massage.Author.GetOrCreateDMChannelAsync()));
+                                m_PI.m_Awaiter.Add(new PIAwater(user2, massage, false, await massage.Author.CreateDMChannelAsync()));
                             }
 
                         }
@@ -426,7 +426,7 @@ namespace ValsaTra.Bot
                             }
                             else
                             {
-                                m_PI.m_Awaiter.Add(new PIAwater(user2, massage, false, await massage.Author.GetOrCreateDMChannelAsync()));
+                                m_PI.m_Awaiter.Add(new PIAwater(user2, massage, false, await massage.Author.CreateDMChannelAsync()));
                             }
 
                         }

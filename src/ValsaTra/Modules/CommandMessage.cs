@@ -38,11 +38,11 @@ namespace ValsaTra.Modules
                                         "\nmessage cancel // to quit the menu" +
                                         "\nmessage start // to post the message";
 
-                    await Context.Channel.SendMessageAsync("", false, embed);
+                    await Context.Channel.SendMessageAsync("", false, embed.Build());
                 }
                 else
                 {
-                    await Context.Channel.SendMessageAsync("You already created a message builder, your current build:", false, ticket.embedBuilder);
+                    await Context.Channel.SendMessageAsync("You already created a message builder, your current build:", false, ticket.embedBuilder.Build());
                 }
             }
             else
@@ -63,7 +63,7 @@ namespace ValsaTra.Modules
                                     "\nmessage cancel // to quit the menu" +
                                     "\nmessage start // to post the message";
 
-                await Context.Channel.SendMessageAsync("", false, embed);
+                await Context.Channel.SendMessageAsync("", false, embed.Build());
             }
 
             await Task.CompletedTask;
@@ -84,7 +84,7 @@ namespace ValsaTra.Modules
                                     "\n\n@" + DiscordBot.m_BotInstance.m_Bot.Username + " message create" +
                                     "\n\nto create a message builder.";
 
-                await Context.Channel.SendMessageAsync("", false, embed);
+                await Context.Channel.SendMessageAsync("", false, embed.Build());
             }
             else
             {
@@ -92,7 +92,7 @@ namespace ValsaTra.Modules
 
                 ticket.embedBuilder.Title = arg;
 
-                await Context.Channel.SendMessageAsync("Your current build:", false, ticket.embedBuilder);
+                await Context.Channel.SendMessageAsync("Your current build:", false, ticket.embedBuilder.Build());
             }
         }
 
@@ -110,7 +110,7 @@ namespace ValsaTra.Modules
                                     "\n\n@" + DiscordBot.m_BotInstance.m_Bot.Username + " message create" +
                                     "\n\nto create a message builder.";
 
-                await Context.Channel.SendMessageAsync("", false, embed);
+                await Context.Channel.SendMessageAsync("", false, embed.Build());
             }
             else
             {
@@ -118,7 +118,7 @@ namespace ValsaTra.Modules
 
                 ticket.embedBuilder.Description = arg;
 
-                await Context.Channel.SendMessageAsync("Your current build:", false, ticket.embedBuilder);
+                await Context.Channel.SendMessageAsync("Your current build:", false, ticket.embedBuilder.Build());
             }
         }
 
@@ -136,7 +136,7 @@ namespace ValsaTra.Modules
                                     "\n\n@" + DiscordBot.m_BotInstance.m_Bot.Username + " message create" +
                                     "\n\nto create a message builder.";
 
-                await Context.Channel.SendMessageAsync("", false, embed);
+                await Context.Channel.SendMessageAsync("", false, embed.Build());
             }
             else
             {
@@ -147,7 +147,7 @@ namespace ValsaTra.Modules
                 ticket.targetChannel = id;
                 SocketGuildChannel channel = Context.Guild.GetChannel(id);
 
-                await Context.Channel.SendMessageAsync("Setting the target channel to: " + channel.Name, false, ticket.embedBuilder);
+                await Context.Channel.SendMessageAsync("Setting the target channel to: " + channel.Name, false, ticket.embedBuilder.Build());
             }
         }
 
@@ -165,14 +165,14 @@ namespace ValsaTra.Modules
                                     "\n\n@" + DiscordBot.m_BotInstance.m_Bot.Username + " message create" +
                                     "\n\nto create a message builder.";
 
-                await Context.Channel.SendMessageAsync("", false, embed);
+                await Context.Channel.SendMessageAsync("", false, embed.Build());
             }
             else
             {
                 ticket.state = 1;
                 ticket.messageNormal = arg;
 
-                await Context.Channel.SendMessageAsync("Your message:\n\n" + ticket.messageNormal, false, ticket.embedBuilder);
+                await Context.Channel.SendMessageAsync("Your message:\n\n" + ticket.messageNormal, false, ticket.embedBuilder.Build());
             }
         }
 
@@ -190,7 +190,7 @@ namespace ValsaTra.Modules
                                     "\n\n@" + DiscordBot.m_BotInstance.m_Bot.Username + " message create" +
                                     "\n\nto create a message builder.";
 
-                await Context.Channel.SendMessageAsync("", false, embed);
+                await Context.Channel.SendMessageAsync("", false, embed.Build());
             }
             else
             {
@@ -207,7 +207,7 @@ namespace ValsaTra.Modules
                         }
                     }
 
-                    RestUserMessage mes = await Context.Channel.SendMessageAsync("Progressing... Please wait...", false, ticket.embedBuilder);
+                    RestUserMessage mes = await Context.Channel.SendMessageAsync("Progressing... Please wait...", false, ticket.embedBuilder.Build());
                     PostReactionsAsync(mes, ticket.m_reactions.ToArray(), "Finished.");
                 }
                 else
@@ -231,7 +231,7 @@ namespace ValsaTra.Modules
                                     "\n\n@" + DiscordBot.m_BotInstance.m_Bot.Username + " message create" +
                                     "\n\nto create a message builder.";
 
-                await Context.Channel.SendMessageAsync("", false, embed);
+                await Context.Channel.SendMessageAsync("", false, embed.Build());
             }
             else
             {
@@ -261,7 +261,7 @@ namespace ValsaTra.Modules
                                     "\n\n@" + DiscordBot.m_BotInstance.m_Bot.Username + " message create" +
                                     "\n\nto create a message builder.";
 
-                await Context.Channel.SendMessageAsync("", false, embed);
+                await Context.Channel.SendMessageAsync("", false, embed.Build());
             }
             else
             {
@@ -272,7 +272,7 @@ namespace ValsaTra.Modules
                 }
                 else
                 {
-                    RestUserMessage mes = await Context.Channel.SendMessageAsync("Progressing... Please wait...\n\n" + ticket.messageNormal, false, ticket.embedBuilder);
+                    RestUserMessage mes = await Context.Channel.SendMessageAsync("Progressing... Please wait...\n\n" + ticket.messageNormal, false, ticket.embedBuilder.Build());
                     PostReactionsAsync(mes, ticket.m_reactions.ToArray(), ticket.messageNormal);
                 }
             }
@@ -292,7 +292,7 @@ namespace ValsaTra.Modules
                                     "\n\n@" + DiscordBot.m_BotInstance.m_Bot.Username + " message create" +
                                     "\n\nto create a message builder.";
 
-                await Context.Channel.SendMessageAsync("", false, embed);
+                await Context.Channel.SendMessageAsync("", false, embed.Build());
             }
             else
             {
@@ -316,7 +316,7 @@ namespace ValsaTra.Modules
                                     "\n\n@" + DiscordBot.m_BotInstance.m_Bot.Username + " message create" +
                                     "\n\nto create a message builder.";
 
-                await Context.Channel.SendMessageAsync("", false, embed);
+                await Context.Channel.SendMessageAsync("", false, embed.Build());
             }
             else
             {
@@ -328,7 +328,7 @@ namespace ValsaTra.Modules
                                         "\n\n@" + DiscordBot.m_BotInstance.m_Bot.Username + " message channel #SomeChannel" +
                                         "\n\nto can publish this message.";
 
-                    await Context.Channel.SendMessageAsync("", false, embed);
+                    await Context.Channel.SendMessageAsync("", false, embed.Build());
                 }
                 else
                 {
@@ -341,7 +341,7 @@ namespace ValsaTra.Modules
                     }
                     else
                     {
-                        RestUserMessage mes = await nextTarget.SendMessageAsync("Progressing... Please wait...\n\n" + ticket.messageNormal, false, ticket.embedBuilder);
+                        RestUserMessage mes = await nextTarget.SendMessageAsync("Progressing... Please wait...\n\n" + ticket.messageNormal, false, ticket.embedBuilder.Build());
                         PostReactionsAsync(mes, ticket.m_reactions.ToArray(), ticket.messageNormal);
                     }
 

@@ -35,7 +35,7 @@ namespace ValsaTra.Modules
                     }
                     else
                     {
-                        PersonalityInsightsAnalytics.m_PIInstance.m_Awaiter.Add(new PIAwater(foundUser, Context.Message, true, await Context.Client.GetUser(foundUser.userID).GetOrCreateDMChannelAsync()));
+                        PersonalityInsightsAnalytics.m_PIInstance.m_Awaiter.Add(new PIAwater(foundUser, Context.Message, true, await Context.Client.GetUser(foundUser.userID).CreateDMChannelAsync()));
                     }
                     
                 }
