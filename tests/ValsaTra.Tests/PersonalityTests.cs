@@ -1,6 +1,11 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using ValsaTra.Bot;
+using ValsaTra.TCP;
 using ValsaTra.Utility;
 using Xunit;
 
@@ -36,6 +41,41 @@ namespace ValsaTra.Tests
 
             Assert.Equal(ErrorReason.INVALITE_CONTENT, error);
             Assert.Equal("@", result);
+        }
+
+        [Fact]
+        public void ImageAppSaysItIsOpenAndAnswersThePathOfTheResult()
+        {
+            BotBase botBase = new BotBase();
+            BotBase.m_BotBaseInstance = botBase;
+            new TCPManager().Start();
+            string imageApp = typeof(PersonalityTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(x => x.Key == "ImageApp").Value;
+            Process app = Process.Start("dotnet", "\"" + imageApp + "\"");
+            try
+            {
+                for (int i = 0; i < 100 && !botBase.m_ImageCaptureAppOpen; i++)
+                {
+                    new TCPClient(true, "@IMAGE_OPEN?@");
+                    Thread.Sleep(200);
+                }
+                Assert.True(botBase.m_ImageCaptureAppOpen);
+
+                PIAwater job = new PIAwater();
+                botBase.m_CurrentPIJob = job;
+                ErrorReason error = ErrorReason.NONE;
+                new TCPClient(false, new PersonalityInsightsAnalytics().GetResult(Words(120), "Tester", 60, 1, ref job.GUID, ref error));
+                for (int i = 0; i < 100 && job.retunPath == ""; i++)
+                {
+                    Thread.Sleep(100);
+                }
+
+                Assert.Contains("UserName=Tester", File.ReadAllLines(job.retunPath));
+                Assert.Contains("WordCount=120", File.ReadAllLines(job.retunPath));
+            }
+            finally
+            {
+                app.Kill();
+            }
         }
     }
 }
