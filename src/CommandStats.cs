@@ -12,6 +12,7 @@ namespace ValsaTra.Modules
     public class CommandStats : ModuleBase<SocketCommandContext>
     {
         [Command("Stats", RunMode = RunMode.Async), Alias("Status", "info", "server")]
+        [RequireContext(ContextType.Guild)]
         public async Task FoceReadServer()
         {
             StatsData Stat = BotBase.m_BotBaseInstance.m_Stats.Find(x => x.ServerID == Context.Guild.Id);

@@ -31,6 +31,7 @@ namespace ValsaTra.Utility
             if (process != null)
             {
                 process.Kill();
+                process.Dispose();
             }
         }
 

@@ -57,6 +57,7 @@ namespace ValsaTra.Bot
                 .AddSingleton(m_Commands)
                 .BuildServiceProvider();
 
+            m_RetryLogin.Elapsed -= new ElapsedEventHandler(M_RetryLogin_Elapsed);
             m_RetryLogin.Elapsed += new ElapsedEventHandler(M_RetryLogin_Elapsed);
             m_RetryLogin.Interval = 180000;
             m_RetryLogin.Enabled = true;
@@ -207,6 +208,7 @@ namespace ValsaTra.Bot
                             logOutBotAsync().GetAwaiter();
                             m_onTimeConnectBack = true;
                             m_RetryLogin.Interval = 18000;
+                            m_RetryLogin.Elapsed -= new ElapsedEventHandler(M_RetryLogin_Elapsed);
                             m_RetryLogin.Elapsed += new ElapsedEventHandler(M_RetryLogin_Elapsed);
                             m_RetryLogin.Enabled = true;
                             m_RetryLogin.Start();
@@ -268,6 +270,7 @@ namespace ValsaTra.Bot
         {
             int count = 0;
             List<object> text = (List<object>)SaveManager.Load("isPlayingTextList");
+            if (text == null || text.Count == 0) { return; }
             count = text.Count;
 
             lastIsPlayingIndex++;
@@ -327,6 +330,7 @@ namespace ValsaTra.Bot
         {
             bool isChannelDM = arg.Channel.GetType() == typeof(SocketDMChannel);
             SocketUserMessage massage = arg as SocketUserMessage;
+            if (massage == null) { return; }
             ulong bot_Id = m_client.CurrentUser.Id;
             var context = new SocketCommandContext(m_client, massage);
 
@@ -335,7 +339,7 @@ namespace ValsaTra.Bot
                 APIStore u = BotBase.m_BotBaseInstance.m_API.Find(x => x.LastRequestedUser == arg.Author.Id);
                 if (u != null)
                 {
-                    SocketGuildUser user = m_client.GetGuild(u.ServerID).GetUser(arg.Author.Id);
+                    SocketGuildUser user = m_client.GetGuild(u.ServerID)?.GetUser(arg.Author.Id);
                     if (user != null)
                     {
                         if (u.CleverLogInIsWaiting == true || u.TranslationLoginIsWaiting == true)
@@ -381,74 +385,77 @@ namespace ValsaTra.Bot
                 }
             }
 
-            //Record Message data.
-            UserSave user2 = m_BotBase.GetUser(massage.Author.Id, context.Guild.Id);
-            if (user2 == null)
+            if (isChannelDM == false)
             {
-                user2 = new UserSave(massage.Author.Username, massage.Author.Id, context.Guild.Id);
-                m_BotBase.m_User.Add(user2);
-            }
-            user2.RecordMessage(massage.Content);
-            user2.serverName = context.Guild.Name;
+                //Record Message data.
+                UserSave user2 = m_BotBase.GetUser(massage.Author.Id, context.Guild.Id);
+                if (user2 == null)
+                {
+                    user2 = new UserSave(massage.Author.Username, massage.Author.Id, context.Guild.Id);
+                    m_BotBase.m_User.Add(user2);
+                }
+                user2.RecordMessage(massage.Content);
+                user2.serverName = context.Guild.Name;
 
-            if (user2.messageCount < 100)
-            {
-                if (user2.messageCount % 50 == 0)
-                {//Will run PersonalityInsights Test if the moduel is open.
-                    if (m_Utility.m_Window.m_PersonalityTestChecked == true && user2.inServerEnabled == true)
-                    {
-                        if (user2.wordsCount > 100)
+                if (user2.messageCount < 100)
+                {
+                    if (user2.messageCount % 50 == 0)
+                    {//Will run PersonalityInsights Test if the moduel is open.
+                        if (m_Utility.m_Window.m_PersonalityTestChecked == true && user2.inServerEnabled == true)
                         {
-                            if (massage.Author.IsBot == true)
+                            if (user2.wordsCount > 100)
                             {
-                                m_PI.m_Awaiter.Add(new PIAwater(user2, massage, true, null));
-                            }
-                            else
-                            {
-                                m_PI.m_Awaiter.Add(new PIAwater(user2, massage, false, await massage.Author.CreateDMChannelAsync()));
-                            }
+                                if (massage.Author.IsBot == true)
+                                {
+                                    m_PI.m_Awaiter.Add(new PIAwater(user2, massage, true, null));
+                                }
+                                else
+                                {
+                                    m_PI.m_Awaiter.Add(new PIAwater(user2, massage, false, await massage.Author.CreateDMChannelAsync()));
+                                }
 
+                            }
                         }
                     }
                 }
-            }
-            else
-            {
-                if (user2.messageCount % 100 == 0)
-                {//Will run PersonalityInsights Test if the moduel is open.
-                    if (m_Utility.m_Window.m_PersonalityTestChecked == true)
-                    {
-                        if (user2.wordsCount > 100)
+                else
+                {
+                    if (user2.messageCount % 100 == 0)
+                    {//Will run PersonalityInsights Test if the moduel is open.
+                        if (m_Utility.m_Window.m_PersonalityTestChecked == true && user2.inServerEnabled == true)
                         {
-                            if (massage.Author.IsBot == true)
+                            if (user2.wordsCount > 100)
                             {
-                                m_PI.m_Awaiter.Add(new PIAwater(user2, massage, true, null));
-                            }
-                            else
-                            {
-                                m_PI.m_Awaiter.Add(new PIAwater(user2, massage, false, await massage.Author.CreateDMChannelAsync()));
-                            }
+                                if (massage.Author.IsBot == true)
+                                {
+                                    m_PI.m_Awaiter.Add(new PIAwater(user2, massage, true, null));
+                                }
+                                else
+                                {
+                                    m_PI.m_Awaiter.Add(new PIAwater(user2, massage, false, await massage.Author.CreateDMChannelAsync()));
+                                }
 
+                            }
                         }
                     }
                 }
-            }
 
-            //Record Guild message data.
-            StatsData stat = m_BotBase.m_Stats.Find(x => x.ServerID == context.Guild.Id);
-            if (stat == null)
-            {
-                stat = new StatsData(context.Guild.Id);
-                BotBase.m_BotBaseInstance.m_Stats.Add(stat);
-            }
-            stat.NewMessagesToday++;
+                //Record Guild message data.
+                StatsData stat = m_BotBase.m_Stats.Find(x => x.ServerID == context.Guild.Id);
+                if (stat == null)
+                {
+                    stat = new StatsData(context.Guild.Id);
+                    BotBase.m_BotBaseInstance.m_Stats.Add(stat);
+                }
+                stat.NewMessagesToday++;
             
-            if (BotBase.m_BotBaseInstance.m_Stats != null)
-            {
-                SaveManager.Save(BotBase.m_BotBaseInstance.m_Stats, "serverStats");
+                if (BotBase.m_BotBaseInstance.m_Stats != null)
+                {
+                    SaveManager.Save(BotBase.m_BotBaseInstance.m_Stats, "serverStats");
+                }
             }
 
-            if (m_Utility.m_Window.m_SpellCheckerChecked == true)
+            if (m_Utility.m_Window.m_SpellCheckerChecked == true && isChannelDM == false)
             {
                 if (context.User.Id != m_Bot.Id)
                 {
@@ -584,7 +591,7 @@ namespace ValsaTra.Bot
                 {
                     try
                     {
-                        if (m_Utility.m_Window.m_CleverBotChecked == true)
+                        if (m_Utility.m_Window.m_CleverBotChecked == true && isChannelDM == false)
                         {
                             foreach (ServerSave s in m_BotBase.m_CleverBotSubsciber)
                             {

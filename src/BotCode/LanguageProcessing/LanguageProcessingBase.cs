@@ -58,7 +58,7 @@ namespace ValsaTra.Bot
                         }
                     }
                 }
-                else
+                //No space, or no word longer than three letters: the whole input.
                 {
                     try
                     {

@@ -49,6 +49,7 @@ namespace ValsaTra.Modules
         }
 
         [Command("ai-list"), Alias("ai_list", "ailist", "ai list", "ai-l", "ai l", "ai_l")]
+        [RequireContext(ContextType.Guild)]
         public async Task AIListAsync()
         {
             ServerSave server = BotBase.m_BotBaseInstance.m_CleverBotSubsciber.Find(x => x.serverID == Context.Guild.Id);

@@ -146,6 +146,11 @@ namespace ValsaTra.Modules
                 ulong id = Utility.m_Utility.m_Instance.GetIDFromArgument(arg);
                 ticket.targetChannel = id;
                 SocketGuildChannel channel = Context.Guild.GetChannel(id);
+                if (channel == null)
+                {
+                    await Context.Channel.SendMessageAsync("You did something wrong with the argument, **only one Channel of this Server is allowed**");
+                    return;
+                }
 
                 await Context.Channel.SendMessageAsync("Setting the target channel to: " + channel.Name, false, ticket.embedBuilder.Build());
             }
@@ -333,6 +338,11 @@ namespace ValsaTra.Modules
                 else
                 {
                     ISocketMessageChannel nextTarget = Context.Guild.GetChannel(ticket.targetChannel) as ISocketMessageChannel;
+                    if (nextTarget == null)
+                    {
+                        await Context.Channel.SendMessageAsync("The target channel is no text channel of this Server, set it again with the **Channel Command**.");
+                        return;
+                    }
 
                     if (ticket.embedBuilder.Title == "" && ticket.embedBuilder.Description == "")
                     {
@@ -410,7 +420,14 @@ namespace ValsaTra.Modules
         {
             (sender as Timer).Stop();
 
-            await mes.ModifyAsync(msg => msg.Content = messageToShow);
+            try
+            {
+                await mes.ModifyAsync(msg => msg.Content = messageToShow);
+            }
+            catch (Exception err)
+            {
+                Utility.m_Utility.m_Instance.Log(err);
+            }
         }
     }
 }

@@ -35,7 +35,7 @@ namespace ValsaTra.Modules
                     }
                     else
                     {
-                        PersonalityInsightsAnalytics.m_PIInstance.m_Awaiter.Add(new PIAwater(foundUser, Context.Message, true, await Context.Client.GetUser(foundUser.userID).CreateDMChannelAsync()));
+                        PersonalityInsightsAnalytics.m_PIInstance.m_Awaiter.Add(new PIAwater(foundUser, Context.Message, true, await (await Context.Client.GetUserAsync(foundUser.userID)).CreateDMChannelAsync()));
                     }
                     
                 }
@@ -69,7 +69,7 @@ namespace ValsaTra.Modules
             }
             else
             {
-                await Context.Channel.SendMessageAsync("```" + "\n" + "To enable the personality test use:" + "\n" + "@" + Bot.DiscordBot.m_BotInstance.m_Bot.Username + " pi true" + "\n\n" + "To disable the personality test use:" + "\n" +"@" + Bot.DiscordBot.m_BotInstance.m_Bot.Username + " pi false");
+                await Context.Channel.SendMessageAsync("```" + "\n" + "To enable the personality test use:" + "\n" + "@" + Bot.DiscordBot.m_BotInstance.m_Bot.Username + " pi true" + "\n\n" + "To disable the personality test use:" + "\n" +"@" + Bot.DiscordBot.m_BotInstance.m_Bot.Username + " pi false" + "\n" + "```");
             }
         }
     }

@@ -110,6 +110,7 @@ namespace ValsaTra.Bot
         foreach (StatsData a in m_Stats)
         {
           SocketGuild g = m_Bot.m_client.GetGuild(a.ServerID);
+          if (g == null) continue;
           int memberCount = g.MemberCount;
           int onlineCount = g.Users.ToList().FindAll(x => x.Status != Discord.UserStatus.Offline).Count;
           if (memberCount != a.Members || onlineCount != a.OnlineCount)
@@ -149,6 +150,7 @@ namespace ValsaTra.Bot
             SocketGuild g = m_Bot.m_client.GetGuild(a.ServerID);
             a.NewMemberToday = 0;
             a.NewMessagesToday = 0;
+            if (g == null) continue;
             if (a.newMemberCountChannel != 0)
             {
               SocketGuildChannel channel = g.GetChannel(a.newMemberCountChannel);
@@ -212,6 +214,7 @@ namespace ValsaTra.Bot
       foreach (StatsData a in m_Stats)
       {
         SocketGuild g = m_Bot.m_client.GetGuild(a.ServerID);
+        if (g == null) continue;
         int memberCount = g.MemberCount;
         int onlineCount = g.Users.ToList().FindAll(x => x.Status != Discord.UserStatus.Offline).Count;
         if (memberCount != a.Members || onlineCount != a.OnlineCount)
@@ -235,6 +238,7 @@ namespace ValsaTra.Bot
           SocketGuild g = m_Bot.m_client.GetGuild(a.ServerID);
           a.NewMemberToday = 0;
           a.NewMessagesToday = 0;
+          if (g == null) continue;
           if (a.newMemberCountChannel != 0)
           {
             SocketGuildChannel channel = g.GetChannel(a.newMemberCountChannel);
@@ -358,6 +362,7 @@ namespace ValsaTra.Bot
             {
               KillProcess(p);
             }
+            m_ImageApp?.Dispose();
             m_ImageApp = null;
           }
         }

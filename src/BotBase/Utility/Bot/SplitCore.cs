@@ -43,8 +43,9 @@ namespace ValsaTra.Bot
         {
           cResponse = await cleverbotSession.GetResponseAsync(question);
         }
-        catch (System.Exception)
+        catch (System.Exception e)
         {
+          Log(e);
           ServerSave cleverChannel = BotBase.m_BotBaseInstance.m_CleverBotSubsciber.Find(x => x.channelIDs.Find(y => y == user.Channel.Id) == user.Channel.Id);
           LogChannel logChannel = BotBase.m_BotBaseInstance.m_LogChannels.Find(x => x.ServerID == cleverChannel.serverID);
           if (logChannel != null)
@@ -55,7 +56,7 @@ namespace ValsaTra.Bot
         }
         if (valid)
         {
-          await user.Channel.SendMessageAsync(cResponse.Response, true);
+          await user.Channel.SendMessageAsync(cResponse.Response);
         }
       }
       catch (System.Exception e)
