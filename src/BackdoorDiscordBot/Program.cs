@@ -15,7 +15,7 @@ namespace BackdoorDiscordBot
             {
                 if (Process.GetProcessesByName("ValsaTra").Length == 0)
                 {
-                    Process.Start(botPath);
+                    Process.Start(botPath)?.Dispose();
                 }
                 Thread.Sleep(5000);
             }

@@ -35,7 +35,13 @@ namespace ValsaTra.Bot
         public async Task< List<Metadata>> ListMemes(DropboxClient dbx)
         {
             var list = await dbx.Files.ListFolderAsync("/Discord/Meme", true, false, false, false);
-            return list.Entries.Where(i => i.IsFile).ToList();
+            var entries = list.Entries.ToList();
+            while (list.HasMore)
+            {
+                list = await dbx.Files.ListFolderContinueAsync(list.Cursor);
+                entries.AddRange(list.Entries);
+            }
+            return entries.Where(i => i.IsFile).ToList();
         }
 
         public async Task<string> GetRandomMemePath(DropboxClient dbx, List<Metadata> files)
@@ -43,7 +49,7 @@ namespace ValsaTra.Bot
             int Number = new Random().Next(0, files.Count);
             var wantedMeme = files[Number];
 
-            using (var response = await dbx.Files.DownloadAsync("/Discord/Meme/" + wantedMeme.Name))
+            using (var response = await dbx.Files.DownloadAsync(wantedMeme.PathLower))
             {
                 var responsebyte = await response.GetContentAsByteArrayAsync(); 
                 File.WriteAllBytes(SaveManager.SavePath + "/" + wantedMeme.Name, responsebyte);
