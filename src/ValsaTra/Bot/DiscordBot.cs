@@ -463,11 +463,11 @@ namespace ValsaTra.Bot
                     {
                         if (l.ServerID == context.Guild.Id)
                         {
-                            foreach (LanguageCode languageChannelAward in l.Channels)
+                            foreach (LanguageCode languageChannel in l.Channels)
                             {
-                                if (languageChannelAward.channelID == massage.Channel.Id) // check the channel is get listen to.
+                                if (languageChannel.channelID == massage.Channel.Id) // check the channel is get listen to.
                                 {
-                                    if (languageChannelAward.langugeCode != "off") // make sure it is not turn off. 
+                                    if (languageChannel.langugeCode != "off") // make sure it is not turn off. 
                                     {
                                         APIStore u = BotBase.m_BotBaseInstance.m_API.Find(x => x.ServerID == context.Guild.Id);
                                         if (u != null)
@@ -483,12 +483,12 @@ namespace ValsaTra.Bot
                                                         await (m_client.GetGuild(log.ServerID).GetChannel(log.ChannelID) as ISocketMessageChannel).SendMessageAsync("**ERROR:** It looks like your Translation Code is not Valid.");
                                                     }
                                                 }
-                                                if (incomeLanguageCode != languageChannelAward.langugeCode && //make sure they are not the same.
+                                                if (incomeLanguageCode != languageChannel.langugeCode && //make sure they are not the same.
                                                     incomeLanguageCode != "zh" &&
                                                     incomeLanguageCode != string.Empty &&
                                                     incomeLanguageCode != "APIERROR@!$+#")
                                                 {
-                                                    if (languageChannelAward.langugeCode == "en")
+                                                    if (languageChannel.langugeCode == "en")
                                                     {
                                                         string newMassesge = m_LTA.TranslateToEnglsch(massage.Content, incomeLanguageCode, u.TranslatorUserName, u.TranslatorPassword);
                                                         if (newMassesge != "APIERROR@!$+#")
@@ -496,7 +496,7 @@ namespace ValsaTra.Bot
                                                             new MessageDelay().Execute(200, "`Original:`" + context.Message.Content + "\n`Translated:` " + newMassesge, massage);
                                                         }
                                                     }
-                                                    if (languageChannelAward.langugeCode == "ar")
+                                                    if (languageChannel.langugeCode == "ar")
                                                     {
                                                         string newMassesge = m_LTA.TranslateToArabic(massage.Content, incomeLanguageCode, u.TranslatorUserName, u.TranslatorPassword);
                                                         if (newMassesge != "APIERROR@!$+#")
@@ -504,7 +504,7 @@ namespace ValsaTra.Bot
                                                             new MessageDelay().Execute(200, "`Original:`" + context.Message.Content + "\n`Translated:` " + newMassesge, massage);
                                                         }
                                                     }
-                                                    if (languageChannelAward.langugeCode == "fr")
+                                                    if (languageChannel.langugeCode == "fr")
                                                     {
                                                         string newMassesge = m_LTA.TranslateToFrench(massage.Content, incomeLanguageCode, u.TranslatorUserName, u.TranslatorPassword);
                                                         if (newMassesge != "APIERROR@!$+#")
@@ -512,7 +512,7 @@ namespace ValsaTra.Bot
                                                             new MessageDelay().Execute(200, "`Original:`" + context.Message.Content + "\n`Translated:` " + newMassesge, massage);
                                                         }
                                                     }
-                                                    if (languageChannelAward.langugeCode == "de")
+                                                    if (languageChannel.langugeCode == "de")
                                                     {
                                                         string newMassesge = m_LTA.TranslateToGerman(massage.Content, incomeLanguageCode, u.TranslatorUserName, u.TranslatorPassword);
                                                         if (newMassesge != "APIERROR@!$+#")
@@ -520,7 +520,7 @@ namespace ValsaTra.Bot
                                                             new MessageDelay().Execute(200, "`Original:`" + context.Message.Content + "\n`Translated:` " + newMassesge, massage);
                                                         }
                                                     }
-                                                    if (languageChannelAward.langugeCode == "it")
+                                                    if (languageChannel.langugeCode == "it")
                                                     {
                                                         string newMassesge = m_LTA.TranslateToItalian(massage.Content, incomeLanguageCode, u.TranslatorUserName, u.TranslatorPassword);
                                                         if (newMassesge != "APIERROR@!$+#")
@@ -528,7 +528,7 @@ namespace ValsaTra.Bot
                                                             new MessageDelay().Execute(200, "`Original:`" + context.Message.Content + "\n`Translated:` " + newMassesge, massage);
                                                         }
                                                     }
-                                                    if (languageChannelAward.langugeCode == "ja")
+                                                    if (languageChannel.langugeCode == "ja")
                                                     {
                                                         string newMassesge = m_LTA.TranslateToJapanese(massage.Content, incomeLanguageCode, u.TranslatorUserName, u.TranslatorPassword);
                                                         if (newMassesge != "APIERROR@!$+#")
@@ -536,7 +536,7 @@ namespace ValsaTra.Bot
                                                             new MessageDelay().Execute(200, "`Original:`" + context.Message.Content + "\n`Translated:` " + newMassesge, massage);
                                                         }
                                                     }
-                                                    if (languageChannelAward.langugeCode == "pt")
+                                                    if (languageChannel.langugeCode == "pt")
                                                     {
                                                         string newMassesge = m_LTA.TranslateToPortoguese(massage.Content, incomeLanguageCode, u.TranslatorUserName, u.TranslatorPassword);
                                                         if (newMassesge != "APIERROR@!$+#")
@@ -544,7 +544,7 @@ namespace ValsaTra.Bot
                                                             new MessageDelay().Execute(200, "`Original:`" + context.Message.Content + "\n`Translated:` " + newMassesge, massage);
                                                         }
                                                     }
-                                                    if (languageChannelAward.langugeCode == "ko")
+                                                    if (languageChannel.langugeCode == "ko")
                                                     {
                                                         string newMassesge = m_LTA.TranslateToKorean(massage.Content, incomeLanguageCode, u.TranslatorUserName, u.TranslatorPassword);
                                                         if (newMassesge != "APIERROR@!$+#")
@@ -552,7 +552,7 @@ namespace ValsaTra.Bot
                                                             new MessageDelay().Execute(200, "`Original:`" + context.Message.Content + "\n`Translated:` " + newMassesge, massage);
                                                         }
                                                     }
-                                                    if (languageChannelAward.langugeCode == "es")
+                                                    if (languageChannel.langugeCode == "es")
                                                     {
                                                         string newMassesge = m_LTA.TranslateToSpanish(massage.Content, incomeLanguageCode, u.TranslatorUserName, u.TranslatorPassword);
                                                         if (newMassesge != "APIERROR@!$+#")

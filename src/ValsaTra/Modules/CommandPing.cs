@@ -9,7 +9,7 @@ namespace ValsaTra.Modules
     public class CommandPing : ModuleBase<SocketCommandContext>
     {
         [Command("good luck"), Alias("good luck", "goodluck","gl","luck")]
-        public async Task GoodLuck1Async()
+        public async Task GoodLuckAsync()
         {
             await ReplyAsync($"good luck!");
         }

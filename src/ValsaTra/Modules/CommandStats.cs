@@ -32,7 +32,7 @@ namespace ValsaTra.Modules
                 newMemberText = "New Member today: " + Stat.NewMemberToday + "\n";
             if (Stat.NewMessagesToday != 0)
                 newMessageText = "New Messages today: " + Stat.NewMessagesToday + "\n";
-            if (Stat.NewestMember != String.Empty || Stat.NewestMember != "")
+            if (Stat.NewestMember != "")
                 newestMemberText = "Newest Member: " + Stat.NewestMember + "\n";
             EmbedBuilder e = new EmbedBuilder();
             e.Title = Context.Guild.Name + " Statistic:";
@@ -63,8 +63,8 @@ namespace ValsaTra.Modules
             var voicenewUserchl = await Context.Guild.CreateVoiceChannelAsync(NewestUserCHN);
             stats.newestMemberChannel = voicenewUserchl.Id;
             string NewMessages = "New Posts Today: " + stats.NewMessagesToday;
-            var voiceSubscriptionchl = await Context.Guild.CreateVoiceChannelAsync(NewMessages);
-            stats.newMessagesCountChannel = voiceSubscriptionchl.Id;
+            var voiceNewMessageschl = await Context.Guild.CreateVoiceChannelAsync(NewMessages);
+            stats.newMessagesCountChannel = voiceNewMessageschl.Id;
             if (BotBase.m_BotBaseInstance.m_Stats != null)
                 SaveManager.Save(BotBase.m_BotBaseInstance.m_Stats, "serverStats");
         }
