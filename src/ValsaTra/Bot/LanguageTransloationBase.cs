@@ -117,7 +117,7 @@ namespace ValsaTra.Bot
             translateRequest.Text = new List<string>();
             translateRequest.Text.Add(input);
 
-            LanguageTranslatorService service = new LanguageTranslatorService(); ;
+            LanguageTranslatorService service = new LanguageTranslatorService();
 
             TranslationResult result = new TranslationResult();
 

@@ -50,8 +50,7 @@ namespace ValsaTra.Bot
                 Log(e);
             }
 
-            Content content;
-            content = new Content();
+            Content content = new Content();
 
             content.ContentItems = new List<ContentItem>()
             {

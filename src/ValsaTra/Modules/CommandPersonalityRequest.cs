@@ -17,9 +17,7 @@ namespace ValsaTra.Modules
         {
             if (Utility.m_Utility.m_Window.m_PersonalityTestChecked)
             {
-                Utility.UserSave foundUser = null;
-
-                foundUser = BotBase.m_BotBaseInstance.GetUser(Utility.m_Utility.m_Instance.GetIDFromArgument(ID), Context.Guild.Id);
+                Utility.UserSave foundUser = BotBase.m_BotBaseInstance.GetUser(Utility.m_Utility.m_Instance.GetIDFromArgument(ID), Context.Guild.Id);
                 if(foundUser != null)
                 {
                     if (foundUser.userID == Bot.DiscordBot.m_BotInstance.m_Bot.Id)

@@ -41,9 +41,7 @@ namespace ValsaTra.Modules
             }
 
             SocketUser user = Context.Message.Author;
-            string s = "Please enter you clever bot API Key:";
-
-            await user.SendMessageAsync(s);
+            await user.SendMessageAsync("Please enter you clever bot API Key:");
         }
 
         [Command("api-translation")]
@@ -68,9 +66,7 @@ namespace ValsaTra.Modules
             }
 
             SocketUser user = Context.Message.Author;
-            string s = "Please enter you Watson IBM Cloud Translation Service User Name:";
-
-            await user.SendMessageAsync(s);
+            await user.SendMessageAsync("Please enter you Watson IBM Cloud Translation Service User Name:");
         }
     }
 }
